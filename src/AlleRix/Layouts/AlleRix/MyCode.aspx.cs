@@ -19,7 +19,7 @@ namespace AlleRix.Layouts.AlleRix
     public class LorlevoSacn : LayoutsPageBase
     {
 
-        protected LorlevoScanControl LorlevoScanControl111;
+        protected ScanConfig LorlevoScanControl111;
 
         protected void Page_Load(object sender, EventArgs e)
         {
