@@ -1,9 +1,12 @@
 // Stand-in for the part of SharePoint 2010's server object model (Microsoft.SharePoint.dll) that
 // the Lorlevo and AlleRix pages call. SharePoint cannot be had here: this keeps one site
 // collection per web URL in memory for the life of the process, with its lists and items.
+// Requests run as a user who may edit items but not manage lists; a site opened by ID inside
+// RunWithElevatedPrivileges runs as the system account and may.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 
@@ -54,6 +57,14 @@ namespace Microsoft.SharePoint
             }
         }
 
+        internal static SPSite Find(Guid id)
+        {
+            lock (sites)
+            {
+                return sites.Values.First(s => s.ID == id);
+            }
+        }
+
         public SPSite Site
         {
             get { return site; }
@@ -67,11 +78,29 @@ namespace Microsoft.SharePoint
 
     public class SPSite
     {
+        private readonly Guid id;
         private readonly SPWeb rootWeb;
 
         internal SPSite(string url)
         {
-            rootWeb = new SPWeb(url);
+            id = Guid.NewGuid();
+            rootWeb = new SPWeb(url, new SPListCollection(new List<SPList>(), false));
+        }
+
+        /// <summary>
+        /// Opens the site collection with this ID again, on the same lists, under the thread's
+        /// account: the system account inside RunWithElevatedPrivileges, else the user.
+        /// </summary>
+        public SPSite(Guid id)
+        {
+            SPWeb web = SPContext.Find(id).rootWeb;
+            this.id = id;
+            rootWeb = new SPWeb(web.Url, new SPListCollection(web.Lists.lists, SPSecurity.elevated));
+        }
+
+        public Guid ID
+        {
+            get { return id; }
         }
 
         public SPWeb RootWeb
@@ -85,11 +114,12 @@ namespace Microsoft.SharePoint
     public class SPWeb
     {
         private readonly string url;
-        private readonly SPListCollection lists = new SPListCollection();
+        private readonly SPListCollection lists;
 
-        internal SPWeb(string url)
+        internal SPWeb(string url, SPListCollection lists)
         {
             this.url = url;
+            this.lists = lists;
         }
 
         public string Url
@@ -107,7 +137,14 @@ namespace Microsoft.SharePoint
 
     public class SPListCollection
     {
-        private readonly List<SPList> lists = new List<SPList>();
+        internal readonly List<SPList> lists;
+        private readonly bool manageLists;
+
+        internal SPListCollection(List<SPList> lists, bool manageLists)
+        {
+            this.lists = lists;
+            this.manageLists = manageLists;
+        }
 
         public SPList this[string title]
         {
@@ -132,6 +169,8 @@ namespace Microsoft.SharePoint
 
         public Guid Add(string title, string description, SPListTemplateType templateType)
         {
+            if (!manageLists)
+                throw new UnauthorizedAccessException("Access denied.");
             SPList list = new SPList(title);
             lock (lists)
             {
@@ -286,11 +325,23 @@ namespace Microsoft.SharePoint
 
     public static class SPSecurity
     {
+        [ThreadStatic]
+        internal static bool elevated;
+
         public delegate void CodeToRunElevated();
 
         public static void RunWithElevatedPrivileges(CodeToRunElevated secureCode)
         {
-            secureCode();
+            bool outer = elevated;
+            elevated = true;
+            try
+            {
+                secureCode();
+            }
+            finally
+            {
+                elevated = outer;
+            }
         }
     }
 }

@@ -814,7 +814,9 @@ namespace Lorlevo.SharePoint2010.Features
         private SPList CreateList()
         {
 
-            SPSite theSite = SPContext.Current.Site;
+            // Opened again by ID, the site runs under the elevated account. The context's site
+            // keeps the user's token, who may not manage lists.
+            SPSite theSite = new SPSite(SPContext.Current.Site.ID);
             // AllowUnsafeUpdates lets the list be created and written during a GET request, which
             // carries no form digest to validate.
             theSite.AllowUnsafeUpdates = true;
