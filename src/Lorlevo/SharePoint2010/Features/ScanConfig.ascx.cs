@@ -477,10 +477,9 @@ namespace Lorlevo.SharePoint2010.Features
             get { return Enum.GetName(mControlMode.GetType(), mControlMode); }
             set
             {
-                string component1 = value;
-                if (component1 != null)
+                if (value != null)
                 {
-                    switch (component1)
+                    switch (value)
                     {
                         case "EDIT": mControlMode = SPControlMode.Edit; return;
                         case "NEW": mControlMode = SPControlMode.New; return;
