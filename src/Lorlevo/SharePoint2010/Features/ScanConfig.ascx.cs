@@ -524,11 +524,10 @@ namespace Lorlevo.SharePoint2010.Features
 
                 // List creation runs through RunWithElevatedPrivileges. oList is assigned inside
                 // the delegate and used right after the call returns.
-                SPSecurity.CodeToRunElevated el = new SPSecurity.CodeToRunElevated(delegate()
+                SPSecurity.RunWithElevatedPrivileges(delegate()
                {
                    oList = CreateList();
                });
-                Microsoft.SharePoint.SPSecurity.RunWithElevatedPrivileges(el);
 
 
             }
