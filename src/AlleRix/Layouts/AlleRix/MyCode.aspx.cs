@@ -13,7 +13,7 @@ using Lorlevo.SharePoint2010.Features;
 namespace AlleRix.Layouts.AlleRix
 {
     /// <summary>
-    /// Layouts page that hosts the LorlevoScanControl declared below. The page itself does nothing
+    /// Layouts page that hosts the ScanConfig control declared below. The page itself does nothing
     /// on load.
     /// </summary>
     public class LorlevoSacn : LayoutsPageBase
